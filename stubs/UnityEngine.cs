@@ -446,7 +446,7 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) => values[key] = value;
 
-        public static int GetInt(string key) => values[key];
+        public static int GetInt(string key) => values.GetValueOrDefault(key);
 
         public static bool HasKey(string key) => values.ContainsKey(key);
 
