@@ -135,10 +135,11 @@ public static class Program
         }
         SpriteRenderer[] cells = Object.FindObjectsOfType<SpriteRenderer>().Where(r => r.name == "bgPrefab(Clone)").ToArray();
         int size = (int)System.Math.Sqrt(cells.Length);
+        Camera camera = Camera.main;
         for (int i = 0; i < cells.Length; i++)
         {
             RaycastHit2D hit = Physics2D.Raycast(cells[i].transform.position, Vector2.zero);
-            Vector3 p = Camera.main.WorldToScreenPoint(cells[i].transform.position);
+            Vector3 p = camera.WorldToScreenPoint(cells[i].transform.position);
             screen.Append((hit ? hit.transform.gameObject.GetComponentInChildren<TextMeshPro>().text : ".") + $"@{p.x:0},{p.y:0}" + (i % size == size - 1 ? "\n" : " "));
         }
         return screen.ToString();

@@ -95,8 +95,8 @@ public class GameTests : System.IDisposable
         var start = Board();
         Drag(start[7].at, start[8].at);
         Assert.Equal(new[] { ".", start[7].label }, Board().Skip(7).Select(c => c.label));
-        Assert.Contains("Step 1\n", Program.Show());
         string screen = Program.Show();
+        Assert.Contains("Step 1\n", screen);
         Drag(start[1].at, start[7].at);
         Drag(start[8].at, start[0].at);
         Drag("5 5", start[7].at);
