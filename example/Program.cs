@@ -88,7 +88,7 @@ public static class Program
         {
             Click(w[1]);
         }
-        else if (w.Length == 5 && w[0] == "drag")
+        else if (w.Length == 5 && w[0] == "drag" && w.Skip(1).All(n => float.TryParse(n, out _)))
         {
             Touch(float.Parse(w[1]), float.Parse(w[2]), true);
             Touch(float.Parse(w[3]), float.Parse(w[4]), false);

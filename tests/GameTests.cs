@@ -100,7 +100,9 @@ public class GameTests : System.IDisposable
         Drag(start[1].at, start[7].at);
         Drag(start[8].at, start[0].at);
         Drag("5 5", start[7].at);
+        Drag("5 x", start[7].at);
         Assert.Equal(screen, Program.Show());
+        Assert.Contains("commands: click NAME", output.ToString());
         Drag(start[8].at, start[7].at);
         Assert.Equal(start.Select(c => c.label), Board().Select(c => c.label));
         Assert.Contains("Step 2\n", Program.Show());
