@@ -55,8 +55,8 @@ public class Common : MonoBehaviour
 
     public static void ShowAds()
     {
-        int ScriptiveType = Random.Range(0, 10);
-        if (ScriptiveType < 8)
+        int adChoice = Random.Range(0, 10);
+        if (adChoice < 8)
         {
             Ads.Inst.ShowInterstitial();
         }
