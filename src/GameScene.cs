@@ -87,34 +87,31 @@ public class GameScene : MonoBehaviour
 
         UpdateText(textStep, "Step 0");
 
-        int tROW = ROW;
-        int tCOL = COL;
+        gPosArr = GetPos(ROW, COL, ref designWidth);
 
-        gPosArr = GetPos(tROW, tCOL, ref designWidth);
+        valArr = RndVal(ROW, COL);
 
-        valArr = RndVal(tROW, tCOL);
-
-        instArr = new GameObject[tROW, tCOL];
+        instArr = new GameObject[ROW, COL];
 
         int c = 0;
 
         float mulValue = 0.94f;
 
-        for (int i = 0; i < tROW; i++)
+        for (int i = 0; i < ROW; i++)
         {
-            for (int j = 0; j < tCOL; j++)
+            for (int j = 0; j < COL; j++)
             {
-                GameObject objBG = InstGO(bgPrefab, gPosArr[i, j], designWidth * mulValue, Common.NUM_ZORDER - 1);
+                InstGO(bgPrefab, gPosArr[i, j], designWidth * mulValue, Common.NUM_ZORDER - 1);
             }
         }
 
-        for (int i = 0; i < tROW; i++)
+        for (int i = 0; i < ROW; i++)
         {
-            for (int j = 0; j < tCOL; j++)
+            for (int j = 0; j < COL; j++)
             {
                 c++;
 
-                if (c < tROW * tCOL)
+                if (c < ROW * COL)
                 {
                     instArr[i, j] = InstGO(bgNumPrefab, gPosArr[i, j], designWidth * mulValue, valArr[c - 1].ToString(), Common.NUM_ZORDER);
                     instArr[i, j].name = GetName(valArr[c - 1], i, j);
