@@ -188,7 +188,7 @@ public class GameScene : MonoBehaviour
             {
                 posScrDown = Input.mousePosition;
 
-                RaycastHit2D hit = Physics2D.Raycast((Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
+                RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
                 if (hit)
                 {
                     string[] split = hit.transform.name.Split(new char[] { '_' });
